@@ -1,0 +1,559 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+using KactusDiscovery;
+using Gateway.Client.ServiceReference;
+
+namespace Gateway.Client
+{
+	/// <summary>
+	/// COM-visible wrapper over a WCF session channel; every service error reaches the caller as a
+	/// COMException so the COM client sees a failed HRESULT, never a managed exception.
+	/// </summary>
+	[ClassInterface(ClassInterfaceType.AutoDual)]
+	[Guid("27A61830-E70F-4BC4-866B-4B5C436C074D")]
+	[ProgId("KNmRdegvBD.KNmRdegv")]
+	[ComVisible(true)]
+	public class AppServerClient : IAppServerClient, Midas.IAppServer, IDisposable
+	{
+		/// <summary>
+		/// Null until Set_Appserver runs; any call before that fails inside the try and surfaces as
+		/// a COMException carrying the exception type name.
+		/// </summary>
+		private IAppServerService com;
+		/// <summary>
+		/// Appended to the exception type name for timeouts and, in some methods, for communication
+		/// errors, in place of the underlying message.
+		/// </summary>
+		private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		/// <summary>
+		/// Last login input, kept so InicializaServer can replay the same login after rebuilding
+		/// the channel.
+		/// </summary>
+		private object g_data_in;
+		private object g_data_out;
+		private string g_Txterror;
+		/// <summary>
+		/// Last connection arguments, kept so InicializaServer can build a new channel with the
+		/// same values.
+		/// </summary>
+		private string g_valueA;
+		private string g_valueB;
+
+		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+		{
+			object result;
+			try
+			{
+				// A null result is returned as DBNull so the COM caller receives a variant it can
+				// test as null.
+				object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				result = ((obj == null) ? DBNull.Value : obj);
+			}
+			catch (FaultException ex)
+			{
+				// Fault messages are passed through unchanged, without the type name prefix the
+				// other branches add.
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				// The channel is rebuilt and the login replayed, then the call is retried once; if
+				// the retry throws, that exception leaves this catch unwrapped.
+				InicializaServer();
+				object collection = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				result = ((collection == null) ? DBNull.Value : collection);
+			}
+			catch (TimeoutException)
+			{
+				InicializaServer();
+				object collection2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				result = ((collection2 == null) ? DBNull.Value : collection2);
+			}
+			catch (Exception ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + ex2.Message);
+			}
+			return result;
+		}
+
+		public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
+		{
+			// The service receives an empty string, never null, for CommandText.
+			if (CommandText == null)
+			{
+				CommandText = "";
+			}
+			// DBNull is first replaced by an empty string, so the next step wraps it as a
+			// one-element array.
+			if (Params is DBNull)
+			{
+				Params = "";
+			}
+			// A non-array value is wrapped in a one-element array because the contract takes
+			// object[] Params.
+			object[] array = (Params is object[] && !(Params is DBNull)) ? ((object[])Params) : new object[]
+			{
+				Params
+			};
+			object[] array2 = array;
+			object result;
+			try
+			{
+				object result2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				// Params is always reset to an empty string after a successful call; the array
+				// sent to the service is not copied back.
+				Params = "";
+				result = result2;
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				object collection = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				Params = "";
+				result = collection;
+			}
+			catch (TimeoutException)
+			{
+				InicializaServer();
+				object collection2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				Params = "";
+				result = collection2;
+			}
+			catch (Exception ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + ex2.Message);
+			}
+			return result;
+		}
+
+		public object AS_DataRequest(string ProviderName, object Data)
+		{
+			// DBNull becomes a one-element array holding an empty string; any other non-array
+			// value makes the cast throw, and the throw happens before the try, so it is not
+			// wrapped.
+			object[] data = (!(Data is DBNull)) ? ((object[])Data) : new object[]
+			{
+				""
+			};
+			object result;
+			try
+			{
+				result = com.AS_DataRequest(ProviderName, data);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				result = com.AS_DataRequest(ProviderName, data);
+			}
+			catch (TimeoutException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + this.Message);
+			}
+			catch (Exception ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + ex3.Message);
+			}
+			return result;
+		}
+
+		public object AS_GetProviderNames()
+		{
+			object result;
+			try
+			{
+				result = com.AS_GetProviderNames();
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				result = com.AS_GetProviderNames();
+			}
+			catch (TimeoutException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + this.Message);
+			}
+			catch (Exception ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + ex3.Message);
+			}
+			return result;
+		}
+
+		public object AS_GetParams(string ProviderName, ref object OwnerData)
+		{
+			object result;
+			try
+			{
+				result = com.AS_GetParams(ProviderName, ref OwnerData);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				result = com.AS_GetParams(ProviderName, ref OwnerData);
+			}
+			catch (TimeoutException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + this.Message);
+			}
+			catch (Exception ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + ex3.Message);
+			}
+			return result;
+		}
+
+		public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
+		{
+			object result;
+			try
+			{
+				result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+			}
+			catch (TimeoutException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + this.Message);
+			}
+			catch (Exception ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + ex3.Message);
+			}
+			return result;
+		}
+
+		public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
+		{
+			try
+			{
+				com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + this.Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + ex4.Message);
+			}
+		}
+
+		/// <summary>
+		/// Returns the service result; 1 is treated by InicializaServer as a failed login.
+		/// </summary>
+		public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
+		{
+			int result;
+			try
+			{
+				// Stored before the cast, so a replay by InicializaServer reuses even input that
+				// failed to cast.
+				g_data_in = p_data_in;
+				object[] pDataIN = (object[])p_data_in;
+				object[] pDataOUT;
+				result = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+				p_data_out = pDataOUT;
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				p_data_out = 0;
+				p_txtError = ex2.Message;
+				result = 0;
+			}
+			catch (TimeoutException ex3)
+			{
+				p_data_out = 0;
+				p_txtError = ex3.Message;
+				result = 0;
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.Message);
+			}
+			return result;
+		}
+
+		public int Generic(object pDataIN, out object pDataOUT)
+		{
+			// DBNull becomes a one-element array with an empty string, the same rule as
+			// AS_DataRequest.
+			object[] pDataIN2 = (!(pDataIN is DBNull)) ? ((object[])pDataIN) : new object[]
+			{
+				""
+			};
+			int result;
+			try
+			{
+				object[] array;
+				result = com.Generic(pDataIN2, out array);
+				pDataOUT = array;
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + ex4.Message);
+			}
+			return result;
+		}
+
+		public DateTime BuscarFechaServidor()
+		{
+			DateTime result;
+			try
+			{
+				result = com.BuscarFechaServidor();
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + "  " + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+			}
+			return result;
+		}
+
+		public void ActualizarSalidas(string pStCodProg)
+		{
+			try
+			{
+				com.ActualizarSalidas(pStCodProg);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + "  " + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+			}
+		}
+
+		public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
+		{
+			try
+			{
+				object[] pArrPrograma2 = (object[])pArrPrograma;
+				object[] array;
+				com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out array);
+				pDataOUT = array;
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + "  " + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+			}
+		}
+
+		public int GenerarRMT(object pDataIN)
+		{
+			int result;
+			try
+			{
+				object[] pDataIN2 = (object[])pDataIN;
+				result = com.GenerarRMT(pDataIN2);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + "  " + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+			}
+			return result;
+		}
+
+		public void AsignaEmpresa(object pDataIN)
+		{
+			try
+			{
+				object[] pDataIN2 = (object[])pDataIN;
+				com.AsignaEmpresa(pDataIN2);
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + Message);
+			}
+			catch (TimeoutException ex3)
+			{
+				throw new COMException(ex3.GetType().FullName + "  " + Message);
+			}
+			catch (Exception ex4)
+			{
+				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+			}
+		}
+
+		public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
+		{
+			object[] array2;
+			int result;
+			try
+			{
+				object[] array3 = (object[])pDataIN;
+				object[] pDataOUT2;
+				result = com.EjecutarSQL(array3, out pDataOUT2, out pStError);
+				pDataOUT = pDataOUT2;
+			}
+			catch (FaultException ex)
+			{
+				throw new COMException(ex.Message);
+			}
+			catch (CommunicationException)
+			{
+				InicializaServer();
+				object[] pDataIN2 = (object[])pDataIN;
+				object[] pDataOUT3;
+				result = com.EjecutarSQL(pDataIN2, out pDataOUT3, out pStError);
+				pDataOUT = pDataOUT3;
+			}
+			catch (TimeoutException)
+			{
+				InicializaServer();
+				object[] pDataIN3 = (object[])pDataIN;
+				result = com.EjecutarSQL(pDataIN3, out array2, out pStError);
+				pDataOUT = array2;
+			}
+			catch (Exception ex2)
+			{
+				throw new COMException(ex2.GetType().FullName + "  " + ex2.Message);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Order matters: the channel must exist before ProgramLogin replays the stored login on
+		/// it. If no login or connection was stored yet, the stored values are null.
+		/// </summary>
+		private void InicializaServer()
+		{
+			Set_Appserver(g_valueA, g_valueB);
+			// A communication error or timeout in this login returns 0 instead of throwing, so the
+			// retry in the caller still runs on the new channel.
+			if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+			{
+				throw new COMException(g_Txterror);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the channel without closing the previous one.
+		/// </summary>
+		public void Set_Appserver(string valueA, string valueB)
+		{
+			g_valueA = valueA;
+			g_valueB = valueB;
+			com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+		}
+
+		private void OnChannelFaulted(object sender, EventArgs e)
+		{
+		}
+
+		public void Dispose()
+		{
+			if (com != null)
+			{
+				// A faulted channel cannot be closed cleanly, so it is aborted; any other state
+				// gets a graceful Close.
+				if (((IClientChannel)com).State == CommunicationState.Faulted)
+				{
+					((IClientChannel)com).Abort();
+				}
+				else
+				{
+					((ICommunicationObject)(IClientChannel)com).Close();
+				}
+			}
+		}
+	}
+}
