@@ -63,8 +63,9 @@ namespace Gateway.Client.Tests
 			object datos;
 			string error;
 			Assert.Equal(1, Cliente().ProgramLogin(new object[] { "admin", "otra" }, out datos, out error));
-			Assert.Contains("admin", error);
+			Assert.Equal("Usuario o clave invalidos: admin", error);
 		}
+
 		[Fact]
 		public void BuscarFechaServidor_da_la_fecha_del_servidor()
 		{
