@@ -526,13 +526,19 @@ namespace Gateway.Client
 		}
 
 		/// <summary>
-		/// Replaces the channel without closing the previous one.
+		/// Replaces the channel and aborts the previous one, which may already be broken when
+		/// InicializaServer rebuilds it.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB)
 		{
 			g_valueA = valueA;
 			g_valueB = valueB;
+			IAppServerService anterior = com;
 			com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+			if (anterior != null)
+			{
+				((IClientChannel)anterior).Abort();
+			}
 		}
 
 		private void OnChannelFaulted(object sender, EventArgs e)
