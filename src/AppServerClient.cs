@@ -38,8 +38,8 @@ namespace Gateway.Client
 		/// Last connection arguments, kept so InicializaServer can build a new channel with the
 		/// same values.
 		/// </summary>
-		private string g_valueA;
-		private string g_valueB;
+		private string g_servidor;
+		private string g_puerto;
 
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{
@@ -516,7 +516,7 @@ namespace Gateway.Client
 		/// </summary>
 		private void InicializaServer()
 		{
-			Set_Appserver(g_valueA, g_valueB);
+			Set_Appserver(g_servidor, g_puerto);
 			// A communication error or timeout in this login returns 0 instead of throwing, so the
 			// retry in the caller still runs on the new channel.
 			if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -529,12 +529,12 @@ namespace Gateway.Client
 		/// Replaces the channel and aborts the previous one, which may already be broken when
 		/// InicializaServer rebuilds it.
 		/// </summary>
-		public void Set_Appserver(string valueA, string valueB)
+		public void Set_Appserver(string servidor, string puerto)
 		{
-			g_valueA = valueA;
-			g_valueB = valueB;
+			g_servidor = servidor;
+			g_puerto = puerto;
 			IAppServerService anterior = com;
-			com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+			com = new ServiceWrapper<IAppServerService>(servidor, puerto).Channel;
 			if (anterior != null)
 			{
 				((IClientChannel)anterior).Abort();

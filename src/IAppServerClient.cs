@@ -15,7 +15,7 @@ namespace Gateway.Client
 		/// Must be called before any other member, because it creates the channel all the other
 		/// calls use.
 		/// </summary>
-		void Set_Appserver(string valueA, string valueB);
+		void Set_Appserver(string servidor, string puerto);
 		int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 		int Generic(object pDataIN, out object pDataOUT);
 		DateTime BuscarFechaServidor();

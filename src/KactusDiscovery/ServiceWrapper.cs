@@ -3,16 +3,16 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
 	/// <summary>
-	/// Opens a session channel of contract T to the application server at net.tcp://valueA:valueB/.
+	/// Opens a session channel of contract T to the application server at net.tcp://servidor:puerto/.
 	/// </summary>
 	public class ServiceWrapper<T>
 	{
 		/// <summary>
-		/// valueA is the server's host name and valueB its port.
+		/// servidor is the server's host name and puerto its port.
 		/// </summary>
-		public ServiceWrapper(string valueA, string valueB)
+		public ServiceWrapper(string servidor, string puerto)
 		{
-			Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/")).CreateChannel();
+			Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + servidor + ":" + puerto + "/")).CreateChannel();
 		}
 
 		public T Channel { get; }
