@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KactusDiscovery;
@@ -71,9 +70,9 @@ namespace Gateway.Client
 				object collection2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				result = ((collection2 == null) ? DBNull.Value : collection2);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				throw new COMException(ex2.GetType().FullName + ex2.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -125,9 +124,9 @@ namespace Gateway.Client
 				Params = "";
 				result = collection2;
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				throw new COMException(ex2.GetType().FullName + ex2.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -155,13 +154,13 @@ namespace Gateway.Client
 				InicializaServer();
 				result = com.AS_DataRequest(ProviderName, data);
 			}
-			catch (TimeoutException ex2)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + this.Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				throw new COMException(ex3.GetType().FullName + ex3.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -182,13 +181,13 @@ namespace Gateway.Client
 				InicializaServer();
 				result = com.AS_GetProviderNames();
 			}
-			catch (TimeoutException ex2)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + this.Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				throw new COMException(ex3.GetType().FullName + ex3.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -209,13 +208,13 @@ namespace Gateway.Client
 				InicializaServer();
 				result = com.AS_GetParams(ProviderName, ref OwnerData);
 			}
-			catch (TimeoutException ex2)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + this.Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				throw new COMException(ex3.GetType().FullName + ex3.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -236,13 +235,13 @@ namespace Gateway.Client
 				InicializaServer();
 				result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
 			}
-			catch (TimeoutException ex2)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + this.Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				throw new COMException(ex3.GetType().FullName + ex3.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -257,17 +256,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.Message);
+				throw new COMException(ex.Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + this.Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + ex4.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 		}
 
@@ -291,21 +290,21 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
 				p_data_out = 0;
-				p_txtError = ex2.Message;
+				p_txtError = ex.Message;
 				result = 0;
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
 				p_data_out = 0;
-				p_txtError = ex3.Message;
+				p_txtError = ex.Message;
 				result = 0;
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.Message);
+				throw new COMException(ex.Message);
 			}
 			return result;
 		}
@@ -329,17 +328,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + ex4.Message);
+				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
 			return result;
 		}
@@ -355,17 +354,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 			return result;
 		}
@@ -380,17 +379,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 		}
 
@@ -407,17 +406,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 		}
 
@@ -433,17 +432,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 			return result;
 		}
@@ -459,17 +458,17 @@ namespace Gateway.Client
 			{
 				throw new COMException(ex.Message);
 			}
-			catch (CommunicationException ex2)
+			catch (CommunicationException ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (TimeoutException ex3)
+			catch (TimeoutException ex)
 			{
-				throw new COMException(ex3.GetType().FullName + "  " + Message);
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				throw new COMException(ex4.GetType().FullName + "  " + ex4.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 		}
 
@@ -503,9 +502,9 @@ namespace Gateway.Client
 				result = com.EjecutarSQL(pDataIN3, out array2, out pStError);
 				pDataOUT = array2;
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				throw new COMException(ex2.GetType().FullName + "  " + ex2.Message);
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
 			return result;
 		}
