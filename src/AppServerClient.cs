@@ -47,8 +47,7 @@ namespace Gateway.Client
 			{
 				// A null result is returned as DBNull so the COM caller receives a variant it can
 				// test as null.
-				object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				result = ((obj == null) ? DBNull.Value : obj);
+				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (FaultException ex)
 			{
@@ -61,14 +60,12 @@ namespace Gateway.Client
 				// The channel is rebuilt and the login replayed, then the call is retried once; if
 				// the retry throws, that exception leaves this catch unwrapped.
 				InicializaServer();
-				object collection = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				result = ((collection == null) ? DBNull.Value : collection);
+				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				object collection2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				result = ((collection2 == null) ? DBNull.Value : collection2);
+				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (Exception ex)
 			{
@@ -92,19 +89,17 @@ namespace Gateway.Client
 			}
 			// A non-array value is wrapped in a one-element array because the contract takes
 			// object[] Params.
-			object[] array = (Params is object[] && !(Params is DBNull)) ? ((object[])Params) : new object[]
+			object[] arrParams = (Params is object[]) ? ((object[])Params) : new object[]
 			{
 				Params
 			};
-			object[] array2 = array;
 			object result;
 			try
 			{
-				object result2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
 				// Params is always reset to an empty string after a successful call; the array
 				// sent to the service is not copied back.
 				Params = "";
-				result = result2;
 			}
 			catch (FaultException ex)
 			{
@@ -113,16 +108,14 @@ namespace Gateway.Client
 			catch (CommunicationException)
 			{
 				InicializaServer();
-				object collection = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
 				Params = "";
-				result = collection;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				object collection2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref array2, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
 				Params = "";
-				result = collection2;
 			}
 			catch (Exception ex)
 			{
@@ -281,9 +274,8 @@ namespace Gateway.Client
 				// Stored before the cast, so a replay by InicializaServer reuses even input that
 				// failed to cast.
 				g_data_in = p_data_in;
-				object[] pDataIN = (object[])p_data_in;
 				object[] pDataOUT;
-				result = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+				result = com.ProgramLogin((object[])p_data_in, out pDataOUT, out p_txtError);
 				p_data_out = pDataOUT;
 			}
 			catch (FaultException ex)
@@ -313,16 +305,16 @@ namespace Gateway.Client
 		{
 			// DBNull becomes a one-element array with an empty string, the same rule as
 			// AS_DataRequest.
-			object[] pDataIN2 = (!(pDataIN is DBNull)) ? ((object[])pDataIN) : new object[]
+			object[] arrDataIN = (!(pDataIN is DBNull)) ? ((object[])pDataIN) : new object[]
 			{
 				""
 			};
 			int result;
 			try
 			{
-				object[] array;
-				result = com.Generic(pDataIN2, out array);
-				pDataOUT = array;
+				object[] arrDataOUT;
+				result = com.Generic(arrDataIN, out arrDataOUT);
+				pDataOUT = arrDataOUT;
 			}
 			catch (FaultException ex)
 			{
@@ -397,10 +389,9 @@ namespace Gateway.Client
 		{
 			try
 			{
-				object[] pArrPrograma2 = (object[])pArrPrograma;
-				object[] array;
-				com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out array);
-				pDataOUT = array;
+				object[] arrDataOUT;
+				com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out arrDataOUT);
+				pDataOUT = arrDataOUT;
 			}
 			catch (FaultException ex)
 			{
@@ -425,8 +416,7 @@ namespace Gateway.Client
 			int result;
 			try
 			{
-				object[] pDataIN2 = (object[])pDataIN;
-				result = com.GenerarRMT(pDataIN2);
+				result = com.GenerarRMT((object[])pDataIN);
 			}
 			catch (FaultException ex)
 			{
@@ -451,8 +441,7 @@ namespace Gateway.Client
 		{
 			try
 			{
-				object[] pDataIN2 = (object[])pDataIN;
-				com.AsignaEmpresa(pDataIN2);
+				com.AsignaEmpresa((object[])pDataIN);
 			}
 			catch (FaultException ex)
 			{
@@ -474,14 +463,12 @@ namespace Gateway.Client
 
 		public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
 		{
-			object[] array2;
 			int result;
 			try
 			{
-				object[] array3 = (object[])pDataIN;
-				object[] pDataOUT2;
-				result = com.EjecutarSQL(array3, out pDataOUT2, out pStError);
-				pDataOUT = pDataOUT2;
+				object[] arrDataOUT;
+				result = com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 			}
 			catch (FaultException ex)
 			{
@@ -490,17 +477,16 @@ namespace Gateway.Client
 			catch (CommunicationException)
 			{
 				InicializaServer();
-				object[] pDataIN2 = (object[])pDataIN;
-				object[] pDataOUT3;
-				result = com.EjecutarSQL(pDataIN2, out pDataOUT3, out pStError);
-				pDataOUT = pDataOUT3;
+				object[] arrDataOUT;
+				result = com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				object[] pDataIN3 = (object[])pDataIN;
-				result = com.EjecutarSQL(pDataIN3, out array2, out pStError);
-				pDataOUT = array2;
+				object[] arrDataOUT;
+				result = com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 			}
 			catch (Exception ex)
 			{
@@ -556,7 +542,7 @@ namespace Gateway.Client
 				}
 				else
 				{
-					((ICommunicationObject)(IClientChannel)com).Close();
+					((IClientChannel)com).Close();
 				}
 			}
 		}
