@@ -2,13 +2,13 @@ namespace Gateway.Client.ServiceReference {
     
 
     /// <remarks/>
+    /// <summary>
+    /// The session is required by the contract, so login state lives on one channel; a new
+    /// channel needs a new ProgramLogin.
+    /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [global::System.ServiceModel.ServiceContractAttribute(Namespace="http://kactus", ConfigurationName="ServiceReference.IKNmRdegvWCF", SessionMode=global::System.ServiceModel.SessionMode.Required)]
     public interface IAppServerService {
-        /// <summary>
-        /// The session is required by the contract, so login state lives on one channel; a new
-        /// channel needs a new ProgramLogin.
-        /// </summary>
         [global::System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmRdegvWCF/AS_ApplyUpdates", ReplyAction="http://kactus/IKNmRdegvWCF/AS_ApplyUpdatesResponse")]
         [global::System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData);
